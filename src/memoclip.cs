@@ -57,6 +57,11 @@ namespace memoclip {
             return list[name];
         }
 
+        // Registered before any runtime library is loaded, so it uses Windows Forms alone.
+        private static void HandleException(object sender, UnhandledExceptionEventArgs e) {
+            MessageBox.Show(e.ExceptionObject.ToString(), "memoclip", MessageBoxButtons.OK, MessageBoxIcon.Error);
+        }
+
         public static void 起動(string[] args) {
           Application.EnableVisualStyles();
           Application.SetCompatibleTextRenderingDefault(false);
